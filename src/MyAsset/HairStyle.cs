@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace MyAsset
+{
+	[System.Serializable]
+    public class HairStyle
+    {
+        public GameObject player;
+        public CostumeManager.hairStyleIdentify hairStyleId;
+        public string hairStyleNameJpn;
+        public string hairStyleNameEng;
+        public string[] objectNames;
+		public void Equip()
+        {
+            for (int i = 0; i < objectNames.Length; ++i)
+            {
+                // Each name must exist somewhere under player, including inactive children.
+                player.FindDeep(objectNames[i], true).SetActive(true);
+            }
+        }
+        public void UnEquip()
+        {
+            for (int i = 0; i < objectNames.Length; ++i)
+            {
+                // Hides the same objects that Equip shows.
+                player.FindDeep(objectNames[i], true).SetActive(false);
+            }
+        }
+    }
+}
