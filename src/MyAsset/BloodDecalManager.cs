@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using BehaviorDesigner.Runtime;
 using RootMotion;
 using RootMotion.Dynamics;
-using Opsive.ThirdPersonController.Respawning;
 using Ungamed.Dismember;
 
 namespace MyAsset

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using RootMotion.Dynamics;
 using RootMotion.Demos;
 using Opsive.ThirdPersonController;
@@ -281,7 +280,7 @@ namespace MyAsset
 				MyGameManager.instance.ShowGameOver ();
 			} else {
 				//プレイヤーに撃破されたパターン
-				if (m_currenKindOfDamege != MyCommon.HowAttackKind.None) {
+				if (m_currenKindOfDamege != MyCommon.HowAttackKind.NonPlayer) {
 					//vs人撃破数を保存
 					switch (m_piMgr.identify) {
 					case PersonIndividualManager.Identify.Zombie:

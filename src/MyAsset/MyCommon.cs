@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using MyAsset;
 using RootMotion.Demos;
 using RootMotion.Dynamics;

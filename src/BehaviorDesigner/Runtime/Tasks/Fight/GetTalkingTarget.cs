@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 using MyAsset;
 
 namespace BehaviorDesigner.Runtime.Tasks.Fight

@@ -1,7 +1,6 @@
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
-using UnityEngine.AI;
 using MyAsset;
 
 namespace BehaviorDesigner.Runtime.Tasks.Fight

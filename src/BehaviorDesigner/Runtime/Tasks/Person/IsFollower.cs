@@ -1,6 +1,7 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using MyAsset;
 
 namespace BehaviorDesigner.Runtime.Tasks.Person
 {
@@ -19,7 +20,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
 		[Tooltip("Target object")]
         public SharedGameObject targetObject;
         
-        private global::PersonController m_personCtrl;
+        private PersonIndividualManager m_piMgr;
         
         #endregion
         
@@ -28,14 +29,14 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
         // The initialize method is called when the Behavior Tree first starts ONLY ONCE.
         public override void OnAwake()
         {
-            // targetObject must hold a PersonController before the tree starts. It is not looked
-            // up again.
-            m_personCtrl = this.targetObject.Value.GetComponent<global::PersonController> ();
+            // targetObject must hold a PersonIndividualManager before the tree starts. It is not
+            // looked up again.
+            m_piMgr = this.targetObject.Value.GetComponent<PersonIndividualManager> ();
         }
         
         public override TaskStatus OnUpdate() {
 
-            return m_personCtrl.IsFollower () ? TaskStatus.Success : TaskStatus.Failure;
+            return m_piMgr.IsFollower () ? TaskStatus.Success : TaskStatus.Failure;
         }
 
         #endregion
@@ -50,7 +51,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
 		[Tooltip("Target object")]
         public SharedGameObject targetObject;
         
-        private global::PersonController m_personCtrl;
+        private PersonIndividualManager m_piMgr;
         
         #endregion
         
@@ -59,12 +60,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
         // The initialize method is called when the Behavior Tree first starts ONLY ONCE.
         public override void OnAwake()
         {
-            m_personCtrl = this.targetObject.Value.GetComponent<global::PersonController> ();
+            m_piMgr = this.targetObject.Value.GetComponent<PersonIndividualManager> ();
         }
         
         public override TaskStatus OnUpdate() {
 
-            return m_personCtrl.IsTalking () ? TaskStatus.Success : TaskStatus.Failure;
+            return m_piMgr.IsTalking () ? TaskStatus.Success : TaskStatus.Failure;
         }
         
         #endregion

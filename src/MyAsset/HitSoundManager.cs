@@ -1,0 +1,41 @@
+using UnityEngine;
+
+namespace MyAsset
+{
+	/// <summary>
+	/// 叩いた物のタグごとの音（PropShootableが名前"HitSoundManager"で探す）
+	/// </summary>
+	public class HitSoundManager : MonoBehaviour
+	{
+		[System.Serializable]
+		public class TagSound
+		{
+			public string tag;
+			public AudioClip clip;
+		}
+
+		[SerializeField]
+		TagSound[] m_tagSounds;
+		//どのタグにも当たらない時の音
+		[SerializeField]
+		AudioClip m_defaultClip;
+		AudioSource m_audio;
+
+		void Start ()
+		{
+			m_audio = GetComponent<AudioSource> ();
+		}
+
+		public void PlaySound (string tag)
+		{
+			AudioClip clip = m_defaultClip;
+			foreach (TagSound tagSound in m_tagSounds) {
+				if (tagSound.tag.Equals (tag)) {
+					clip = tagSound.clip;
+					break;
+				}
+			}
+			m_audio.PlayOneShot (clip);
+		}
+	}
+}

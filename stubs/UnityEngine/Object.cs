@@ -1,0 +1,181 @@
+// Stand-in for Unity's engine (UnityEngine): Object, GameObject, Component, Behaviour, MonoBehaviour.
+// Plain objects in memory; the frame loop, messages and physics events are driven by Host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        string m_name;
+        internal bool m_destroyed;
+
+        public virtual string name { get => m_name; set => m_name = value; }
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_destroyed;
+        public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+        public override bool Equals(object o) => o is Object u ? this == u : o == null && m_destroyed;
+        public override int GetHashCode() => base.GetHashCode();
+        public override string ToString() => name + " (" + GetType().Name + ")";
+
+        /// <summary>Takes effect at the end of the frame (or after t seconds of game time).</summary>
+        public static void Destroy(Object obj, float t = 0)
+        {
+            if (IsNull(obj)) return;
+            if (t > 0) Host.After(t, false, () => Destroy(obj));
+            else Host.s_toDestroy.Add(obj);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, Vector3.zero, Quaternion.identity, false);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Copy(original, null, position, rotation, true);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Copy(original, parent, Vector3.zero, Quaternion.identity, false);
+
+        static Object Copy(Object original, Transform parent, Vector3 position, Quaternion rotation, bool place)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+            if (go == null)
+            {
+                // A plain object such as a Mesh: a copy of its fields, arrays copied too.
+                var copy = (Object)original.MemberwiseClone();
+                foreach (var f in AllFields(original.GetType()))
+                    if (f.GetValue(copy) is Array a) f.SetValue(copy, a.Clone());
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            var clone = go.CloneTree(map);
+            foreach (var pair in map)
+                if (pair.Value is Component c) Remap((Component)pair.Key, c, map);
+            clone.name = go.name + "(Clone)";
+            clone.transform.SetParent(parent, false);
+            if (place) { clone.transform.position = position; clone.transform.rotation = rotation; }
+            clone.Activate();
+            return original is Component ? map[original] : clone;
+        }
+
+        internal static IEnumerable<FieldInfo> AllFields(Type t)
+        {
+            for (; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
+        }
+
+        /// <summary>Copies the fields of a component, pointing references into the copied tree at their counterparts.</summary>
+        static void Remap(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            if (from is Transform) return;
+            foreach (var f in AllFields(from.GetType()))
+            {
+                if (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour)) continue;
+                f.SetValue(to, CopyValue(f.GetValue(from), map));
+            }
+        }
+
+        static object CopyValue(object v, Dictionary<Object, Object> map)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out var m) ? m : o;
+                case Array a:
+                    var arr = (Array)a.Clone();
+                    for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map), i);
+                    return arr;
+                case IList list when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
+                    var l = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (var e in list) l.Add(CopyValue(e, map));
+                    return l;
+                case IDictionary d when v.GetType().IsGenericType:
+                    return Activator.CreateInstance(v.GetType(), d);
+                default: return v;
+            }
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (var go in Host.s_objects)
+                if (go.activeInHierarchy && go.GetComponent<T>() is T t) return t;
+            return null;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
+
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+        public GameObject gameObject => m_gameObject;
+        public Transform transform => m_gameObject.transform;
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public bool CompareTag(string t) => gameObject.tag == t;
+        public void SendMessage(string method, object value = null) => gameObject.SendMessage(method, value);
+    }
+
+    public class Behaviour : Component
+    {
+        bool m_enabled = true;
+        internal bool m_awoken, m_started;
+        public bool enabled
+        {
+            get => m_enabled;
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                if (m_awoken && gameObject.activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        internal void SetEnabledSilently(bool value) { m_enabled = value; }
+        public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
+    }
+
+    public class Coroutine
+    {
+        internal IEnumerator m_routine;
+        internal MonoBehaviour m_owner;
+        internal object m_wait;
+        internal bool m_done;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var c = new Coroutine { m_routine = routine, m_owner = this };
+            Host.s_coroutines.Add(c);
+            Host.Step(c);
+            return c;
+        }
+        public void StopCoroutine(Coroutine c) { if (c != null) c.m_done = true; }
+        public void StopAllCoroutines() { foreach (var c in Host.s_coroutines) if (c.m_owner == this) c.m_done = true; }
+        /// <summary>Calls the method by name after that many seconds of game time, unless this is destroyed.</summary>
+        public void Invoke(string method, float time) => Host.After(time, false, () => { if (this) Host.Send(this, method); });
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class WaitForSeconds
+    {
+        internal float m_seconds;
+        public WaitForSeconds(float seconds) { m_seconds = seconds; }
+    }
+
+    public class WaitForSecondsRealtime
+    {
+        internal float m_seconds;
+        public WaitForSecondsRealtime(float seconds) { m_seconds = seconds; }
+    }
+}
