@@ -43,6 +43,7 @@ namespace UnityEngine
         public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Debug.Log("[Audio] play " + Name(clip) + " on " + name); }
+        public void PlayDelayed(float delay) { isPlaying = true; Debug.Log("[Audio] play " + Name(clip) + " on " + name + " after " + delay + " s"); }
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) => Debug.Log("[Audio] one shot " + Name(c) + " on " + name);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) => Debug.Log("[Audio] clip " + Name(c) + " at " + position);

@@ -100,9 +100,9 @@ namespace UnityEngine
             Host.Logs.Add(line);
             Console.WriteLine(line);
         }
-        public static void Log(object message) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogError(object message) => Write("Error: ", message);
+        public static void Log(object message, Object context = null) => Write("", message);
+        public static void LogWarning(object message, Object context = null) => Write("Warning: ", message);
+        public static void LogError(object message, Object context = null) => Write("Error: ", message);
     }
 
     public enum EventType { Repaint, Layout }

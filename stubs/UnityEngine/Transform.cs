@@ -78,10 +78,12 @@ namespace UnityEngine
         public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.Self ? rotation * v : v;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 point)
+        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+        public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
+        public void LookAt(Vector3 point, Vector3 worldUp)
         {
             var dir = point - position;
-            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, Vector3.up);
+            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
         }
     }
 }
