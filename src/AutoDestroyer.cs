@@ -6,7 +6,7 @@ public class AutoDestroyer : MonoBehaviour {
 	public float time;
 	[SerializeField]private float m_remainTime;
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		m_remainTime = time;
 		StartCoroutine(AutoDestroy());
 	}

@@ -81,6 +81,7 @@ public class WeaponManager : MonoBehaviour
         }
         if (nowEquipWeapon != null)
         {
+            StartCoroutine(DoOneHandAttack1());
         }
     }
 
@@ -92,6 +93,7 @@ public class WeaponManager : MonoBehaviour
         }
         if (nowEquipWeapon != null)
         {
+            StartCoroutine(DoOneHandAttack2());
         }
     }
 

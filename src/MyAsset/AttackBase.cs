@@ -47,6 +47,7 @@ namespace MyAsset
             m_audioSource = GetComponent<AudioSource>();
             m_collider = GetComponent<Collider>();
             m_meshRender = GetComponent<MeshRenderer>();
+            m_weaponMgr = GetComponentInParent<WeaponManager>();
            
         }
 
@@ -114,7 +115,7 @@ namespace MyAsset
                 return;
             }
 
-            if(!m_isHit && t.tag.Contains("breakable") && t.gameObject.GetComponent<Rigidbody>())
+            if(!m_isHit && t.tag.Contains("Breakable") && t.gameObject.GetComponent<Rigidbody>())
             {
                 StartCoroutine(HitAfter());
                 t.gameObject.GetComponent<Rigidbody>().AddForce(transform.forward*weaponPower*0.2f, ForceMode.Impulse);
