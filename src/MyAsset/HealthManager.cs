@@ -187,8 +187,8 @@ namespace MyAsset
 				return;
 			}
 
-			// param is [velocity, hit position, attack kind, attacker]; kind is read only for
-			// non-players and the attacker is optional.
+			// param is [velocity, hit position, attack kind, attacker]; kind and attacker are
+			// optional and read only for non-players.
 			float rigitbodyVelocity = float.Parse (param [0].ToString ());
 			Vector3 pos = (Vector3)param [1];
 
@@ -197,7 +197,9 @@ namespace MyAsset
 				// player takes 21%.
 				rigitbodyVelocity *= 0.7f;
 			} else {
-				m_currenKindOfDamege = (MyCommon.HowAttackKind)param [2];
+				if (2 < param.Length) {
+					m_currenKindOfDamege = (MyCommon.HowAttackKind)param [2];
+				}
 
 				if (3 < param.Length && param [3] != null) {
 					m_piMgr.SetFightingTarget ((GameObject)param [3]);
@@ -226,6 +228,7 @@ namespace MyAsset
 				m_damageUI.ShowDamage ((int)(rigitbodyVelocity * m_adjust));
 			}
 
+			m_readyDamage = false;
 			// The Rx timer fires once after m_damageInterval and reopens damage.
 			Observable.Timer (TimeSpan.FromSeconds (m_damageInterval)).Subscribe (_ => {
 				ReadyDamage ();
