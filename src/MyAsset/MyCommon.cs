@@ -134,13 +134,13 @@ namespace MyAsset
             // player counts regardless of the other person.
             return (myPiMgr.mateGroup != PersonIndividualManager.MateGroup.None
                 && myPiMgr.mateGroup == otherPiMgr.mateGroup)
-                || (myPiMgr.isFollowing && myPiMgr.followingTarget.Equals(playerController));
+                || (myPiMgr.isFollowing && myPiMgr.followingTarget.Equals(playerController.gameObject));
         }
 
         // Playerと仲間かどうか
         public static bool IsMate(PersonIndividualManager myPiMgr)
         {
-            return (myPiMgr.isFollowing && myPiMgr.followingTarget.Equals(playerController));
+            return (myPiMgr.isFollowing && myPiMgr.followingTarget.Equals(playerController.gameObject));
         }
     }
 }

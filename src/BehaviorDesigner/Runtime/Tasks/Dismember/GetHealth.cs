@@ -39,7 +39,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Dismember
         
         public override TaskStatus OnUpdate() {
 
-            health = m_dismemMgr.GetHealth ();
+            health.Value = m_dismemMgr.GetHealth ();
             
             return TaskStatus.Success;
         }
