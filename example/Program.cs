@@ -56,9 +56,9 @@ static class Program
         var playerBody = Make("Body", player, "Player");
         playerBody.AddComponent<Animator>();
         playerBody.AddComponent<Rigidbody>();
-        playerBody.AddComponent<CapsuleCollider>();
+        playerBody.AddComponent<Collider>();
         var fist = Make("Fist", playerBody, "Player");
-        fist.AddComponent<SphereCollider>();
+        fist.AddComponent<Collider>();
         fist.AddComponent<AudioSource>();
         Host.Add<Damager>(fist, "canApplyDamage", true, "kind", MyCommon.HowAttackKind.Fist, "whoes", player, "targetLayers", (LayerMask)(1 << enemyLayer));
         Make("Puppet", player).AddComponent<PuppetMaster>();
@@ -82,7 +82,7 @@ static class Program
         npcBody.layer = enemyLayer;
         npcBody.AddComponent<Animator>();
         var npcRigidbody = npcBody.AddComponent<Rigidbody>();
-        var npcCollider = npcBody.AddComponent<CapsuleCollider>();
+        var npcCollider = npcBody.AddComponent<Collider>();
         Host.Add<FightEncounter>(npcBody, "targetTag", "Player", "excludeTargetTag", "PlayerAI");
         var damageText = MakeText("DamageNumber", npc);
         Host.Add<DamageUI>(damageText.gameObject);

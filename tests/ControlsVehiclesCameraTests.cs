@@ -135,7 +135,7 @@ public class ControlsVehiclesCameraTests : World
     {
         Add<MyCommon>(Make("Common")); Add<ChallengeRecordManager>(Make("Records"));
         player = Make("Player"); player.AddComponent<AudioSource>();
-        var ctl = Make("Controller", player, "Player"); body = ctl.AddComponent<BoxCollider>();
+        var ctl = Make("Controller", player, "Player"); body = ctl.AddComponent<Collider>();
         Make("Puppet", player).AddComponent<PuppetMaster>();
         Make("HitEffect").AddComponent<ParticleSystem>(); Make("HitEffectHigh").AddComponent<ParticleSystem>();
         Add<HealthManager>(player, "isPlayer", true, "health", 100f, "m_anim", ctl.AddComponent<Animator>());
@@ -178,7 +178,7 @@ public class ControlsVehiclesCameraTests : World
     {
         var ride = Car(); var rb = ride.damager.GetComponent<Rigidbody>();
         string Shot() { var s = string.Join("|", Logs.Where(l => l.Contains("one shot"))); Logs.Clear(); return s; }
-        TriggerEnter(ride.gameObject, Make("Stranger", null, "Player").AddComponent<BoxCollider>());
+        TriggerEnter(ride.gameObject, Make("Stranger", null, "Player").AddComponent<Collider>());
         False(getIn.activeSelf); // only the Player's tree gets the prompt
         TriggerEnter(ride.gameObject, body); TriggerExit(ride.gameObject, body);
         Equal("", info.text);

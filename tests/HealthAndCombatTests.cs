@@ -74,7 +74,7 @@ public class HealthAndCombatTests : World
         var go = Make(name, parent, tag);
         go.layer = layer;
         go.AddComponent<Rigidbody>().velocity = velocity;
-        return go.AddComponent<BoxCollider>();
+        return go.AddComponent<Collider>();
     }
 
     [Fact]
@@ -293,7 +293,7 @@ public class HealthAndCombatTests : World
         var armed = Npc(Id.Zombie, "health", 1000f);
         var weapon = Make("Axe");
         weapon.AddComponent<AudioSource>();
-        weapon.AddComponent<BoxCollider>();
+        weapon.AddComponent<Collider>();
         var axe = Host.Add<AttackBase>(weapon);
         Host.Frame();
         for (int i = 0; i < npcs.Length; i++) npcs[i].SendMessage("ApplyDamage", Hit(10f, kinds[i]));

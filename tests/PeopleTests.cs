@@ -31,7 +31,7 @@ public class PeopleTests : World
         player.SetActive(false);
         body = Make("Body", player, "Player");
         body.AddComponent<Animator>();
-        bodyCol = body.AddComponent<CapsuleCollider>();
+        bodyCol = body.AddComponent<Collider>();
         Make("Puppet", player);
         player.AddComponent<AudioSource>();
         Host.Add<MyCommon>(player);
@@ -61,7 +61,7 @@ public class PeopleTests : World
         n.root.SetActive(false);
         n.body = Make("Body", n.root, "PlayerAI");
         n.body.AddComponent<Animator>();
-        n.col = n.body.AddComponent<CapsuleCollider>();
+        n.col = n.body.AddComponent<Collider>();
         Host.Add<FightEncounter>(n.body, "targetTag", targetTag, "excludeTargetTag", targetTag == "Player" ? "PlayerAI" : "Player");
         var talk = Make("Talk", n.root);
         n.bubble = Make("Bubble", talk);
@@ -346,7 +346,7 @@ public class PeopleTests : World
         sp.canSpawn = false;
         var ken = Person("Ken");
         var car = Make("Car", null, "PlayerCar");
-        var hull = Make("Hull", car).AddComponent<BoxCollider>();
+        var hull = Make("Hull", car).AddComponent<Collider>();
         Host.Frame();
         Host.TriggerEnter(zone, ken.col);
         Assert.False(sp.canSpawn);

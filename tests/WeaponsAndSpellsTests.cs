@@ -35,7 +35,7 @@ public class WeaponsAndSpellsTests : World
         var go = Make(name, hand);
         Make(name + "Mesh", go);
         go.AddComponent<AudioSource>();
-        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<Collider>();
         return Host.Add<AttackBase>(go, "weaponName", kindName, "weaponKind", kind, "weaponPower", 100, "hitSE", Clip("hit"), "swingSE", Clip("swing"));
     }
 
@@ -58,7 +58,7 @@ public class WeaponsAndSpellsTests : World
     static Rigidbody Breakable(string tag)
     {
         var go = Make("Vase", null, tag);
-        go.AddComponent<BoxCollider>();
+        go.AddComponent<Collider>();
         return go.AddComponent<Rigidbody>();
     }
 
@@ -66,7 +66,7 @@ public class WeaponsAndSpellsTests : World
     static HealthManager Person()
     {
         var go = Make("Victim", null, "Player");
-        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<Collider>();
         go.AddComponent<Rigidbody>();
         go.AddComponent<AudioSource>();
         var fx = Make("HitFx").AddComponent<ParticleSystem>();
@@ -201,7 +201,7 @@ public class WeaponsAndSpellsTests : World
         var glass = Breakable("Breakable_Glass");
         var rock = Breakable("Breakable_Rock");
         var plain = Breakable("Untagged");
-        var bare = Make("Stone", null, "Breakable_Rock").AddComponent<BoxCollider>();
+        var bare = Make("Stone", null, "Breakable_Rock").AddComponent<Collider>();
         var victim = Person();
         Host.Frame();
         Host.TriggerEnter(axe.gameObject, glass.GetComponent<Collider>());

@@ -6,9 +6,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string m_name, m_tag;
+        internal string m_tag;
         public bool IsTag(string tag) => m_tag == tag;
-        public bool IsName(string name) => m_name == name;
     }
 
     public class Animator : Behaviour
@@ -31,7 +30,7 @@ namespace UnityEngine
         public bool IsTriggerSet(string name) => GetBool(name);
         public void Play(string stateName, int layer = 0) => currentState = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
-            new AnimatorStateInfo { m_name = currentState, m_tag = stateTags.TryGetValue(currentState, out var t) ? t : "" };
+            new AnimatorStateInfo { m_tag = stateTags.TryGetValue(currentState, out var t) ? t : "" };
     }
 
     public class AudioClip : Object { }
@@ -58,7 +57,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool isKinematic;
         /// <summary>An impulse changes the velocity by force / mass at once; a force over this frame's time.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
             velocity += force / mass * (mode == ForceMode.Impulse ? 1f : Time.deltaTime);
@@ -66,12 +64,8 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
-    public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { }
-    public class CapsuleCollider : Collider { }
 
     public class Collision
     {
@@ -125,10 +119,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
         public void Play() { isPlaying = true; Debug.Log("[Particles] play " + name + " at " + transform.position); }
         public void Stop() => isPlaying = false;
-        public void Emit(int count) { particleCount += count; Debug.Log("[Particles] emit " + count + " from " + name + " at " + transform.position); }
+        public void Emit(int count) { Debug.Log("[Particles] emit " + count + " from " + name + " at " + transform.position); }
     }
 
     public class Camera : Behaviour

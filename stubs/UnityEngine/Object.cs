@@ -96,16 +96,9 @@ namespace UnityEngine
             }
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Host.s_objects)
-                if (go.activeInHierarchy && go.GetComponent<T>() is T t) return t;
-            return null;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Class)] public class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
 
@@ -140,7 +133,6 @@ namespace UnityEngine
             }
         }
         internal void SetEnabledSilently(bool value) { m_enabled = value; }
-        public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
     }
 
     public class Coroutine
@@ -160,11 +152,8 @@ namespace UnityEngine
             Host.Step(c);
             return c;
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.m_done = true; }
-        public void StopAllCoroutines() { foreach (var c in Host.s_coroutines) if (c.m_owner == this) c.m_done = true; }
         /// <summary>Calls the method by name after that many seconds of game time, unless this is destroyed.</summary>
         public void Invoke(string method, float time) => Host.After(time, false, () => { if (this) Host.Send(this, method); });
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class WaitForSeconds

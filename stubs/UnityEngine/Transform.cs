@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         Transform m_parent;
@@ -68,14 +66,10 @@ namespace UnityEngine
         }
         Vector3 LossyScale() => m_parent == null ? localScale : Vector3.Scale(m_parent.LossyScale(), localScale);
 
-        public void Rotate(Vector3 eulers, Space space = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (space == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.Self ? rotation * v : v;
+        /// <summary>Turns by these Euler angles about its own axes.</summary>
+        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+        /// <summary>Moves along its own axes.</summary>
+        public void Translate(Vector3 v) => position += rotation * v;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
