@@ -174,6 +174,19 @@ public class ControlsVehiclesCameraTests : World
     }
 
     [Fact]
+    public void Job4_HealingGoesOnAfterACarRide()
+    {
+        var ride = Car(); var hm = player.GetComponent<HealthManager>();
+        Set(hm, "m_autoHealingValue", 5f);
+        TriggerEnter(ride.gameObject, body);
+        Tap("getInBtn"); Frame();
+        ride.altHelthMgr.SendMessage("ApplyDamage", new object[] { 2f, Vector3.zero });
+        Run(2); Near(86, hm.GetCurrentHealth()); // hidden while riding
+        Tap("getOffBtn"); Run(2);
+        True(hm.GetCurrentHealth() > 90);
+    }
+
+    [Fact]
     public void RidePromptSeatSwapsAndCarSound()
     {
         var ride = Car(); var rb = ride.damager.GetComponent<Rigidbody>();

@@ -261,6 +261,8 @@ public class PeopleTests : World
         ken.pi.ReleaseFollowing();
         Host.TriggerEnter(player, ken.col); Talk();
         Host.TriggerExit(player, dm.col);
+        Assert.True(ken.pi.isTalking && menu.activeSelf); // a bystander leaving
+        Host.TriggerExit(player, ken.col);
         Assert.False(ken.pi.isTalking || menu.activeSelf);
         Host.TriggerEnter(player, ken.col); Talk();
         Kill(ken);

@@ -105,9 +105,13 @@ namespace MyAsset
 			// Health starts at its maximum; health is both the start value and the healing cap.
 			m_currentHealth = health;
 
-			StartCoroutine(AutoHealing());
-
 			ReadyDamage ();
+		}
+
+		// Healing starts again whenever the object is shown again (e.g. after a car ride).
+		void OnEnable ()
+		{
+			StartCoroutine(AutoHealing());
 		}
 
 		// Update is called once per frame

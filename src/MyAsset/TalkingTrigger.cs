@@ -169,9 +169,8 @@ namespace MyAsset
         {
             var colTransform = other.transform;
 
-            // && binds tighter than ||, so any DmAI collider leaving ends the talk, whoever it is.
             if (colTransform.root.gameObject.Equals(this.talkingTarget) && 
-                 colTransform.tag.Equals("PlayerAI") || colTransform.tag.Equals("DmAI"))
+                 (colTransform.tag.Equals("PlayerAI") || colTransform.tag.Equals("DmAI")))
             {
                 this.EndTalking();
             }
