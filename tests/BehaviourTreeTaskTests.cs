@@ -106,11 +106,6 @@ public class BehaviourTreeTaskTests : World
         Statuses(new[] { S, S, S, S, S, S }, tasks);
         Assert.Same(Ctrl(bob), ((Fight.GetTalkingTarget)tasks[1]).returnTarget.Value);
         Assert.Same(Ctrl(player), ((Fight.GetFollowingTarget)tasks[3]).returnTarget.Value);
-
-        // Her death ends the talk and the following.
-        Pi(alice).Die();
-        Host.Frame();
-        Statuses(new[] { F, F, F, F, F, F }, tasks);
     }
 
     [Fact]

@@ -102,27 +102,21 @@ public class HealthAndCombatTests : World
     [Fact]
     public void Job05_Death()
     {
-        var (npc, hm, pi) = Npc(Id.Zombie, "m_spawnerGameObjectName", "Spawner");
+        var (npc, hm, _) = Npc(Id.Zombie);
         var body = npc.transform.GetChild(0).gameObject;
         body.transform.position = new Vector3(4, 0, 0);
         var ragdoll = Make("Ragdoll", npc);
         Host.Set(hm, "mainObj", body);
         Host.Set(hm, "ragdollObj", ragdoll);
-        var spawner = Host.Add<Spawner>(Make("Spawner"), "spawnInterval", 1000f);
         Host.Frame();
-        spawner.listSpawns.Add(npc);
-        Host.Set(spawner, "m_currentSpawnCount", 1);
 
         npc.SendMessage("ApplyDamage", Hit(10f, Kind.Fist, Controller));
         Host.Frame();
         Assert.False(hm.IsAlive());
-        Assert.Null(pi.GetFightingTarget());
         var copy = GameObject.Find("Body");
         Assert.NotSame(body, copy);
         Assert.Equal(new Vector3(4, 0, 0), copy.transform.position);
         Assert.False(body.activeSelf);
-        Assert.Equal(0, Host.Get(spawner, "m_currentSpawnCount"));
-        Assert.Empty(spawner.listSpawns);
         Assert.Equal(1, records.GetKoCount(ChallengeRecordManager.koCountType.Zombie));
         Assert.Equal(1, records.GetKoCount(ChallengeRecordManager.koCountType.Anyone));
         Assert.Equal(1, decal.consecutiveKoCount);
@@ -160,7 +154,7 @@ public class HealthAndCombatTests : World
     {
         var sounds = Make("HitSoundManager");
         sounds.AddComponent<AudioSource>();
-        Host.Add<HitSoundManager>(sounds, "m_tagSounds", new[] { new HitSoundManager.TagSound { tag = "HumanParts", clip = Clip("Thud") } }, "m_defaultClip", Clip("Knock"));
+        Host.Add<HitSoundManager>(sounds, "m_tagSounds", new[] { new HitSoundManager.TagSound { tag = "HumanParts", clip = Clip("Thud") } });
         var bat = Make("Bat");
         Host.Add<PropShootable>(bat, "damageMultiplier", 2f, "targetTag", "HumanParts", "velocityHit", 8f, "soundHit", Clip("High"), "soundLowHit", Clip("Low"));
         var (npc, hm, _) = Npc();

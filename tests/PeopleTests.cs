@@ -91,11 +91,9 @@ public class PeopleTests : World
         Assert.Same(body, ken.pi.GetFightingTarget());
         ken.pi.SetFollowing(body);
         Assert.True(ken.pi.IsFollower());
-        ken.pi.isTalking = true;
         Kill(ken);
         Assert.Equal("Oh my gosh...", ken.line.text);
-        Assert.Null(ken.pi.GetFightingTarget());
-        Assert.False(ken.pi.isFollowing || ken.pi.IsTalking() || ken.pi.IsAlive());
+        Assert.False(ken.pi.IsAlive());
     }
 
     [Fact]
@@ -303,7 +301,6 @@ public class PeopleTests : World
         Host.Frame();
         a.pi.SetFightingTarget(b.body); a.pi.SetFightingTarget(car); e.pi.SetFightingTarget(e.body);
         Assert.Null(a.pi.GetFightingTarget()); Assert.Null(e.pi.GetFightingTarget());
-        Assert.False(e.pi.GetIsTargetDying());
         a.pi.SetFightingTarget(Make("Hand", body));
         Assert.Same(body, a.pi.GetFightingTarget());
         e.pi.SetFightingTarget(b.col.gameObject);

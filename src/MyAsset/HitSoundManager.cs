@@ -16,9 +16,6 @@ namespace MyAsset
 
 		[SerializeField]
 		TagSound[] m_tagSounds;
-		//どのタグにも当たらない時の音
-		[SerializeField]
-		AudioClip m_defaultClip;
 		AudioSource m_audio;
 
 		void Start ()
@@ -28,14 +25,12 @@ namespace MyAsset
 
 		public void PlaySound (string tag)
 		{
-			AudioClip clip = m_defaultClip;
 			foreach (TagSound tagSound in m_tagSounds) {
 				if (tagSound.tag.Equals (tag)) {
-					clip = tagSound.clip;
+					m_audio.PlayOneShot (tagSound.clip);
 					break;
 				}
 			}
-			m_audio.PlayOneShot (clip);
 		}
 	}
 }

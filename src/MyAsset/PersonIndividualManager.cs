@@ -159,8 +159,7 @@ namespace MyAsset
 
 		public bool GetIsTargetDying ()
 		{
-			// 喧嘩相手がいなければ瀕死ではない
-			return m_fightEncounter.GetTargetHealth () != null && m_fightEncounter.IsTargetDying ();
+			return m_fightEncounter.IsTargetDying ();
 		}
 
 		public bool IsNormal ()
@@ -241,10 +240,6 @@ namespace MyAsset
 		public void Die ()
 		{
 			m_talkingMgr.Dying ();
-			ClearFightingTarget ();
-			ReleaseFollowing ();
-			isTalking = false;
-			talkingTarget = null;
 		}
 
 		public GameObject GetDestination ()
