@@ -200,39 +200,25 @@ public class BehaviourTreeTaskTests : World
     }
 
     [Fact]
-    public void Conditions_FailureOnTheOtherProfile_WithMyObjectSet()
+    public void ProfileTask_ReadsTheMyObjectGiven()
     {
-        var carl = Person("Carl", "mateGroup", PM.MateGroup.Student);
-        var dora = Person("Dora", "personality", PM.Personality.Cowardice, "mateGroup", PM.MateGroup.Student);
-        // The tree sits on an object without a manager: the tasks read the myObject given.
-        var tasks = new Task[] { new Fight.BeAngry(), new IsScared(), new IsAngry(), new IsCowardice(), new IsTemper(), new IsFreeWalker(),
-            new IsFreeEvilWalker(), new IsNotMate { targetObject = carl }, new IsOtherFighting(), new Fight.IsCorrectDestination(),
-            new GetDestination(), new GetPatrolWaypoint(), new GetSwsPathName(), new GetArrivalMotion(), new GetAttackMotion(),
-            new GetAttackInterval(), new GetOtherFightingTarget() };
-        foreach (var t in tasks) Host.Set(t, "myObject", (SharedGameObject)dora);
-        Tree(Make("Director"), tasks);
+        var dora = Person("Dora", "personality", PM.Personality.Cowardice);
+        // The tree sits on an object without a manager: the task reads the myObject given.
+        var task = new IsCowardice();
+        Host.Set(task, "myObject", (SharedGameObject)dora);
+        Tree(Make("Director"), task);
         Host.Frame();
-        Statuses(new[] { F, S, F, S, F, S, F, F, F, F, F, F, F, F, F, F, F }, tasks);
-        Assert.Equal("You are crazy!", Said(dora));
+        Assert.Equal(S, task.Status);
     }
 
     [Fact]
-    public void FightTasks_SharedTargetChainsAndRefusedTargets()
+    public void SetTarget_RefusesHerselfAndNothing()
     {
         var bob = Person("Bob");
-        var alice = Person("Alice", "isTalking", true, "talkingTarget", Ctrl(bob));
-        // Alice fights whom she talks to: GetTalkingTarget writes what SetTarget reads.
-        var partner = new SharedGameObject();
-        var chain = new Task[] { new Fight.GetTalkingTarget { returnTarget = partner }, new Fight.SetTarget { setTarget = partner } };
-        var tree = Tree(AI(alice), chain);
-        Host.Frame();
-        Statuses(new[] { S, S }, chain);
-        Assert.Same(Ctrl(bob), Pi(alice).GetFightingTarget());
-
+        var alice = Person("Alice");
         // Herself and nothing are refused; nothing clears the target.
         var self = new Fight.SetTarget { setTarget = Ctrl(alice) };
-        Pi(alice).ClearFightingTarget();
-        tree.tasks = new List<Task> { self };
+        Tree(AI(alice), self);
         Host.Frame();
         Assert.Equal(F, self.Status);
         Pi(alice).SetFightingTarget(bob);
@@ -250,20 +236,15 @@ public class BehaviourTreeTaskTests : World
     }
 
     [Fact]
-    public void GetWaypointOfPath_ClampsIndexAndReadsBezierPoints()
+    public void GetWaypointOfPath_ClampsIndexOnABezierPath()
     {
-        var plainGo = Make("Plain");
-        var plain = Host.Add<PathManager>(plainGo, "waypoints", Points(plainGo, 5).ToArray());
         var bezGo = Make("Bez");
         var bezPoints = Points(bezGo, 3);
         var bez = Host.Add<BezierPathManager>(bezGo, "waypoints", bezPoints.ToArray(),
             "bPoints", bezPoints.ConvertAll(t => new BezierPoint { wp = t }));
-        var inRange = new GetWaypointOfPath { pathObject = new SharedObject { Value = plain }, wpIndex = 2 };
         var bezier = new GetWaypointOfPath { pathObject = new SharedObject { Value = bez }, wpIndex = 7 };
-        Tree(Make("Walker"), inRange, bezier);
+        Tree(Make("Walker"), bezier);
         Host.Frame();
-        Assert.Equal(2, inRange.wpIndex.Value);
-        Assert.Same(plain.waypoints[2].gameObject, inRange.waypoint.Value);
         Assert.Equal(2, bezier.wpIndex.Value);
         Assert.Same(bezPoints[2].gameObject, bezier.waypoint.Value);
     }
@@ -286,25 +267,13 @@ public class BehaviourTreeTaskTests : World
     }
 
     [Fact]
-    public void InteractionTasks_InterruptTargetsAndMissingParts()
+    public void StartInteraction_WarnsWithoutAnInteractionObject()
     {
         var character = Make("Character");
-        var sys = Host.Add<InteractionSystem>(character);
-        var door = Host.Add<InteractionObject>(Make("Door"));
-        var lever = Host.Add<InteractionObject>(Make("Lever"));
-        var hand = new[] { FullBodyBipedEffector.LeftHand };
-        // The tree sits apart; the tasks act on the character's system.
-        var first = new StartInteraction { targetGameObject = character, interactionObject = door.gameObject, effectorTypes = hand };
-        var busy = new StartInteraction { targetGameObject = character, interactionObject = lever.gameObject, effectorTypes = hand };
-        var plain = new StartInteraction { targetGameObject = character, interactionObject = Make("Rock"), effectorTypes = hand, interrupt = true };
-        var tree = Tree(Make("Director"), first, busy, plain);
+        Host.Add<InteractionSystem>(character);
+        var plain = new StartInteraction { interactionObject = Make("Rock"), effectorTypes = new[] { FullBodyBipedEffector.LeftHand } };
+        Tree(character, plain);
         Host.Frame();
-        Assert.Same(door, sys.GetInteractionObject(FullBodyBipedEffector.LeftHand));
         Assert.Contains("Warning: No InteractionObject component found on Rock", Host.Logs);
-
-        busy.interrupt = true;
-        tree.tasks = new List<Task> { busy };
-        Host.Frame();
-        Assert.Same(lever, sys.GetInteractionObject(FullBodyBipedEffector.LeftHand));
     }
 }

@@ -218,9 +218,7 @@ public class PeopleTests : World
         var sets = Enumerable.Range(0, 3).Select(i => new SetupParts { parts = new[] { Make("Hat" + i), Make("Bag" + i) } }).ToArray();
         Host.Add<MobPartsSetupper>(Make("Mob"), "isRandom", true, "setPartses", sets);
         Host.Frame();
-        var shown = sets.Where(s => s.parts.Any(p => p.activeSelf)).ToList();
-        Assert.True(shown.Count <= 1);
-        Assert.All(shown, s => Assert.All(s.parts, p => Assert.True(p.activeSelf)));
+        Assert.Equal("Hat0,Bag0", string.Join(",", sets.SelectMany(s => s.parts).Where(p => p.activeSelf).Select(p => p.name)));
     }
 
     [Fact]

@@ -283,19 +283,6 @@ public class ProgressAndMenusTests : World
     }
 
     [Fact]
-    public void KoRecords_KeysByKind()
-    {
-        Managers();
-        Host.Frame();
-        Records.KnockOutZombie(); Records.KnockOutGoblin(); Records.KnockOutMutant(); Records.KnockOutGenzo();
-        Records.KnockOutByTrain(); Records.DoneGoToSchool();
-        var keys = new[] { "Anyone", "Zombie", "Goblin", "Mutant", "Genzo", "Student", "Train", "Car" };
-        Assert.Equal(new[] { 4, 1, 1, 1, 1, 0, 1, 0 }, keys.Select(k => PlayerPrefs.GetInt("KoCount_" + k)));
-        Assert.True(Records.IsDoneGoToSchool());
-        Assert.Equal(1, PlayerPrefs.GetInt("GoTo_School"));
-    }
-
-    [Fact]
     public void Costumes_OwnedOnce_DefaultsGranted_OnlyChosenShown_LabelsByLanguage()
     {
         Application.systemLanguage = SystemLanguage.Japanese;

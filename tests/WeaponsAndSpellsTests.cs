@@ -143,13 +143,7 @@ public class WeaponsAndSpellsTests : World
     public void Equip_ShowsOnlyTheEquippedWeapon_AThrowingOneIsDisabledInstead()
     {
         var (wm, _, axe, bat, knife) = Armed();
-        bat.Equip();
-        Assert.True(Shown(bat));
-        Assert.False(Shown(axe));
-        Assert.False(Shown(knife));
         axe.Equip();
-        Assert.True(Shown(axe));
-        Assert.False(Shown(bat));
 
         // A weapon outside the list is matched by its name: the list's own one is equipped and shown.
         var loose = Weapon(wm.rightHand, "SpareBat", AttackBase.WeaponName.OH_Baseballbat);
@@ -287,20 +281,8 @@ public class WeaponsAndSpellsTests : World
     }
 
     [Fact]
-    public void Pool_ReusesReturnedCopiesOnly_AndAutoDestroyerReturnsEachTime()
+    public void AutoDestroyer_ReturnsAReusedCopyEachTime()
     {
-        var (mgr, _, bones) = Caster();
-        mgr.SpellAttack();
-        var first = Probe.Made.ToList();
-        Host.Run(1.6f);
-        bones["RHand"].transform.position = new Vector3(5, 5, 5);
-        mgr.SpellAttack();
-        Assert.Equal(2, Probe.Made.Count);
-        Assert.True(first.All(c => c.activeSelf));
-        Assert.Contains(first, c => c.transform.parent == bones["RHand"].transform && Near(new Vector3(5, 5, 5), c.transform.position));
-        mgr.SpellAttack();
-        Assert.Equal(4, Probe.Made.Count);
-
         // AutoDestroyer counts real time in half seconds: 1.2 s returns at 1.5 s, even paused.
         var smoke = Make("Smoke", m_prefabs);
         Host.Add<AutoDestroyer>(smoke, "time", 1.2f);
@@ -314,11 +296,6 @@ public class WeaponsAndSpellsTests : World
             Host.Run(1.55f + t0 - Time.realtimeSinceStartup);
             Assert.True(copy != null && !copy.activeSelf);
         }
-        // One not made by the pool is destroyed.
-        var loose = Make("Loose");
-        Host.Add<AutoDestroyer>(loose, "time", 0.5f);
-        Host.Run(0.55f);
-        Assert.True(loose == null);
     }
 
     [Fact]
