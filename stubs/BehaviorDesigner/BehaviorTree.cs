@@ -28,7 +28,7 @@ namespace BehaviorDesigner.Runtime
             {
                 // A task added after the start wakes on its first frame.
                 Wake(task);
-                if (task.Status != TaskStatus.Running) task.OnStart();
+                task.OnStart();
                 task.Status = task.OnUpdate();
             }
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
-    public enum TaskStatus { Inactive, Failure, Success, Running }
+    public enum TaskStatus { Inactive, Failure, Success }
 
     /// <summary>A task of a BehaviorTree, run on the tree's GameObject.</summary>
     public abstract class Task

@@ -26,7 +26,7 @@ namespace Ungamed.Dismember
     {
         /// <summary>
         /// Takes amount from the body's health (not below 0) and pushes the limb's Rigidbody by force;
-        /// with canDismember, a limb of a dead body comes off (is unparented).
+        /// a limb of a dead body comes off (is unparented).
         /// </summary>
         public void Damage(float amount, Vector3 force, bool canDismember)
         {
@@ -36,7 +36,7 @@ namespace Ungamed.Dismember
             var rigidbody = GetComponent<Rigidbody>();
             if (rigidbody != null) rigidbody.AddForce(force, ForceMode.Impulse);
 
-            if (canDismember && body != null && body.isDead && transform.parent != null)
+            if (body != null && body.isDead && transform.parent != null)
                 transform.SetParent(null, true);
         }
     }

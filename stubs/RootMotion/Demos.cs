@@ -31,12 +31,6 @@ namespace RootMotion.Demos
 
         protected virtual void Update()
         {
-            // Keyboard: Horizontal/Vertical, relative to the camera and flattened onto the ground.
-            Transform view = cam != null ? cam : transform;
-            Vector3 move = view.rotation * new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
-            move.y = 0f;
-            state.move = move.magnitude > 1f ? move.normalized : move;
-            state.jump = Input.GetKey(KeyCode.Space);
         }
     }
 

@@ -6,7 +6,7 @@ namespace RootMotion.FinalIK
 {
     public enum FullBodyBipedEffector
     {
-        Body, LeftShoulder, RightShoulder, LeftThigh, RightThigh, LeftHand, RightHand, LeftFoot, RightFoot
+        LeftHand, RightHand
     }
 
     /// <summary>An IK solver. With no bones here, an update only tells its listener.</summary>

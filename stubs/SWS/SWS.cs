@@ -35,7 +35,6 @@ namespace SWS
 
         private int m_next;
         private bool m_paused;
-        private float m_resumeAt = -1f;
 
         /// <summary>Whether the walker is paused (read by a host).</summary>
         public bool isPaused { get { return m_paused; } }
@@ -45,20 +44,15 @@ namespace SWS
             speed = value;
         }
 
-        /// <summary>Stops walking: for that many seconds, or until further notice when 0.</summary>
+        /// <summary>Stops walking until further notice.</summary>
         public void Pause(float seconds = 0f)
         {
             m_paused = true;
-            m_resumeAt = seconds > 0f ? Time.time + seconds : -1f;
         }
 
         protected virtual void Update()
         {
-            if (m_paused)
-            {
-                if (m_resumeAt < 0f || Time.time < m_resumeAt) return;
-                m_paused = false;
-            }
+            if (m_paused) return;
             if (pathContainer == null || pathContainer.waypoints.Length == 0) return;
 
             if (m_next >= pathContainer.waypoints.Length) m_next = 0;

@@ -26,7 +26,6 @@ namespace UniRx
                 var subscription = new Subscription();
                 Host.After((float)m_dueTime.TotalSeconds, false, () =>
                 {
-                    if (subscription.disposed) return;
                     observer.OnNext(0L);
                     observer.OnCompleted();
                 });
@@ -36,14 +35,13 @@ namespace UniRx
 
         private class Subscription : IDisposable
         {
-            public bool disposed;
-            public void Dispose() { disposed = true; }
+            public void Dispose() { }
         }
     }
 
     public static class ObservableExtensions
     {
-        /// <summary>Calls onNext with each value; disposing the result stops it.</summary>
+        /// <summary>Calls onNext with each value.</summary>
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
         {
             return source.Subscribe(new ActionObserver<T>(onNext));

@@ -24,7 +24,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_params[name] = value;
         public void SetInteger(string name, int value) => m_params[name] = value;
         public bool GetBool(string name) => m_params.TryGetValue(name, out var v) && v is bool b && b;
-        public float GetFloat(string name) => m_params.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public int GetInteger(string name) => m_params.TryGetValue(name, out var v) && v is int i ? i : 0;
         /// <summary>Whether a trigger is set and not yet consumed by the host.</summary>
         public bool IsTriggerSet(string name) => GetBool(name);
@@ -39,7 +38,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Debug.Log("[Audio] play " + Name(clip) + " on " + name); }
         public void PlayDelayed(float delay) { isPlaying = true; Debug.Log("[Audio] play " + Name(clip) + " on " + name + " after " + delay + " s"); }
@@ -51,15 +49,15 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour { }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1f;
-        /// <summary>An impulse changes the velocity by force / mass at once; a force over this frame's time.</summary>
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
-            velocity += force / mass * (mode == ForceMode.Impulse ? 1f : Time.deltaTime);
+        /// <summary>An impulse changes the velocity by force / mass at once.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) =>
+            velocity += force / mass;
     }
 
     public class Collider : Component
@@ -69,13 +67,12 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collision(Collider collider, Rigidbody body, Vector3 relativeVelocity)
+        public Collision(Collider collider, Rigidbody body)
         {
-            this.collider = collider; rigidbody = body; this.relativeVelocity = relativeVelocity;
+            this.collider = collider; rigidbody = body;
         }
         public Collider collider { get; }
         public Rigidbody rigidbody { get; }
-        public Vector3 relativeVelocity { get; }
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
     }
@@ -83,7 +80,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         public int value;
-        public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
@@ -102,7 +98,7 @@ namespace UnityEngine
         Material m_material;
         public bool enabled = true;
         /// <summary>This renderer's own material, made on first use as Unity does.</summary>
-        public Material material { get => m_material ??= new Material { name = name + " (Instance)" }; set => m_material = value; }
+        public Material material { get => m_material ??= new Material { name = name + " (Instance)" }; }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
@@ -118,9 +114,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; Debug.Log("[Particles] play " + name + " at " + transform.position); }
-        public void Stop() => isPlaying = false;
+        public void Play() { Debug.Log("[Particles] play " + name + " at " + transform.position); }
         public void Emit(int count) { Debug.Log("[Particles] emit " + count + " from " + name + " at " + transform.position); }
     }
 

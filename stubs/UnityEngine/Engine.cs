@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static void Reset() { deltaTime = time = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Space, F, H }
+    public enum KeyCode { None, F }
 
     public static class Input
     {
@@ -84,9 +84,9 @@ namespace UnityEngine
         }
         static void Save() => File.WriteAllLines(FilePath, Data.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
 
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
+        public static int GetInt(string key) => Data.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : 0;
         public static void SetInt(string key, int value) { Data[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key) => Data.TryGetValue(key, out var v) ? v : "";
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteAll() { Data.Clear(); Save(); }

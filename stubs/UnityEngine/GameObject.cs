@@ -14,19 +14,16 @@ namespace UnityEngine
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             Host.s_objects.Add(this);
-            foreach (var t in components) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && !m_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -75,7 +72,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         public T[] GetComponents<T>() => m_components.Where(c => c is T && !c.m_destroyed).Cast<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -106,14 +103,14 @@ namespace UnityEngine
         /// <summary>The active object of that name, or of that "A/B/C" path from a root.</summary>
         public static GameObject Find(string name)
         {
-            var parts = name.Trim('/').Split('/');
+            var parts = name.Split('/');
             foreach (var go in Host.s_objects.ToList())
             {
                 if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
                 var t = go.transform;
                 int i = parts.Length - 1;
                 while (i > 0 && t.parent != null && t.parent.name == parts[i - 1]) { t = t.parent; i--; }
-                if (i == 0 && (!name.StartsWith("/") || t.parent == null)) return go;
+                if (i == 0) return go;
             }
             return null;
         }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): Object, GameObject, Component, Behaviour, MonoBehaviour.
+// Stand-in for Unity's engine (UnityEngine): Object, Component, Behaviour, MonoBehaviour, Coroutine,
+// WaitForSeconds, WaitForSecondsRealtime and the SerializeField and Tooltip attributes.
 // Plain objects in memory; the frame loop, messages and physics events are driven by Host.
 using System;
 using System.Collections;
@@ -22,22 +23,20 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        /// <summary>Takes effect at the end of the frame (or after t seconds of game time).</summary>
-        public static void Destroy(Object obj, float t = 0)
+        /// <summary>Takes effect at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            if (t > 0) Host.After(t, false, () => Destroy(obj));
-            else Host.s_toDestroy.Add(obj);
+            Host.s_toDestroy.Add(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, Vector3.zero, Quaternion.identity, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Copy(original, null, position, rotation, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Copy(original, parent, Vector3.zero, Quaternion.identity, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, Vector3.zero, Quaternion.identity, false);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Copy(original, position, rotation, true);
 
-        static Object Copy(Object original, Transform parent, Vector3 position, Quaternion rotation, bool place)
+        static Object Copy(Object original, Vector3 position, Quaternion rotation, bool place)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+            GameObject go = original as GameObject;
             if (go == null)
             {
                 // A plain object such as a Mesh: a copy of its fields, arrays copied too.
@@ -52,10 +51,9 @@ namespace UnityEngine
             foreach (var pair in map)
                 if (pair.Value is Component c) Remap((Component)pair.Key, c, map);
             clone.name = go.name + "(Clone)";
-            clone.transform.SetParent(parent, false);
             if (place) { clone.transform.position = position; clone.transform.rotation = rotation; }
             clone.Activate();
-            return original is Component ? map[original] : clone;
+            return clone;
         }
 
         internal static IEnumerable<FieldInfo> AllFields(Type t)
@@ -100,7 +98,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
 
     public class Component : Object
     {
@@ -110,8 +107,7 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public bool CompareTag(string t) => gameObject.tag == t;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.SceneManagement, AsyncOperation and UnityEngine.Advertisements).
-// Scenes are not written: loading one only changes the active scene's name. Ads show nothing.
+// Scenes are not written: loading one only completes and logs its name. Ads show nothing.
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -14,13 +14,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
-
     public static class SceneManager
     {
-        static string s_active = "";
-        public static Scene GetActiveScene() => new Scene { name = s_active };
-
         /// <summary>Progress rises to 0.9 over frames; while activation is held back it stays there, then completes.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
@@ -30,7 +25,7 @@ namespace UnityEngine.SceneManagement
                 if (op.progress < 0.9f) op.progress = System.Math.Min(0.9f, op.progress + 0.3f);
                 else if (op.allowSceneActivation)
                 {
-                    op.progress = 1f; op.isDone = true; s_active = sceneName;
+                    op.progress = 1f; op.isDone = true;
                     Debug.Log("[Scene] loaded " + sceneName);
                     return;
                 }

@@ -4,7 +4,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent<T0>
@@ -40,10 +39,8 @@ namespace UnityEngine.UI
         int m_value;
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
-        /// <summary>The caption, the chosen option's text.</summary>
-        public string captionText { get; private set; } = "";
         /// <summary>Choosing another option calls the listeners, as the player's pick does.</summary>
-        public int value { get => m_value; set { if (m_value == value) return; m_value = value; RefreshShownValue(); onValueChanged.Invoke(value); } }
-        public void RefreshShownValue() => captionText = m_value < options.Count ? options[m_value].text : "";
+        public int value { get => m_value; set { if (m_value == value) return; m_value = value; onValueChanged.Invoke(value); } }
+        public void RefreshShownValue() { }
     }
 }

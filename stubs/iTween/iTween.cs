@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// A tween living on the object it moves, advanced each frame by game time. Arguments come from
-/// Hash, keys in any case: scale, x, y, z, time, islocal, easetype, looptype ("loop" or
+/// Hash, keys in any case: scale, x, y, z, time, easetype, looptype ("loop" or
 /// "pingPong"), oncomplete (sent by name to the object at the end of each run). A new tween of
 /// the same kind on an object replaces the running one.
 /// </summary>
@@ -15,14 +15,14 @@ public class iTween : MonoBehaviour
     public enum EaseType { linear, easeInOutCubic, easeInOutSine }
 
     private enum Kind { Scale, Rotate, Move }
-    private enum Loop { None, Loop, PingPong }
+    private enum Loop { Loop, PingPong }
 
     private Kind m_kind;
     private Vector3 m_from, m_to;
     private float m_time, m_elapsed;
     private EaseType m_ease;
     private Loop m_loop;
-    private bool m_local, m_reverse, m_running;
+    private bool m_reverse;
     private string m_onComplete;
 
     /// <summary>The arguments as key, value, key, value...</summary>
@@ -33,10 +33,10 @@ public class iTween : MonoBehaviour
         return hash;
     }
 
-    /// <summary>Scales to "scale" (or x/y/z) in local scale.</summary>
+    /// <summary>Scales to "scale" in local scale.</summary>
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Scale); }
 
-    /// <summary>Rotates to the x/y/z Euler angles, local ones when islocal.</summary>
+    /// <summary>Rotates to the x/y/z local Euler angles.</summary>
     public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Rotate); }
 
     /// <summary>Moves by x/y/z units in world space.</summary>
@@ -57,12 +57,11 @@ public class iTween : MonoBehaviour
 
     private void Begin(Dictionary<string, object> args)
     {
-        m_local = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
         m_from = Current();
         switch (m_kind)
         {
             case Kind.Scale:
-                m_to = XYZ(args, args.ContainsKey("scale") ? (Vector3)args["scale"] : m_from);
+                m_to = (Vector3)args["scale"];
                 break;
             case Kind.Rotate:
                 m_to = XYZ(args, m_from);
@@ -71,39 +70,30 @@ public class iTween : MonoBehaviour
                 m_to = m_from + XYZ(args, Vector3.zero);
                 break;
         }
-        m_time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
-        m_ease = EaseType.linear;
-        if (args.ContainsKey("easetype"))
-        {
-            object ease = args["easetype"];
-            m_ease = ease is EaseType ? (EaseType)ease : (EaseType)Enum.Parse(typeof(EaseType), ease.ToString(), true);
-        }
-        string loop = args.ContainsKey("looptype") ? args["looptype"].ToString() : "none";
+        m_time = Convert.ToSingle(args["time"]);
+        m_ease = (EaseType)args["easetype"];
+        string loop = args["looptype"].ToString();
         m_loop = string.Equals(loop, "loop", StringComparison.OrdinalIgnoreCase) ? Loop.Loop
-            : string.Equals(loop, "pingpong", StringComparison.OrdinalIgnoreCase) ? Loop.PingPong
-            : Loop.None;
+            : Loop.PingPong;
         m_onComplete = args.ContainsKey("oncomplete") ? args["oncomplete"] as string : null;
         m_elapsed = 0f;
         m_reverse = false;
-        m_running = true;
     }
 
     private void Update()
     {
-        if (!m_running) return;
         m_elapsed += Time.deltaTime;
         float t = m_time > 0f ? Mathf.Clamp01(m_elapsed / m_time) : 1f;
         Apply(m_reverse ? 1f - t : t);
         if (t < 1f) return;
 
-        // End of a run: loop back to the start, turn round, or stop; then the callback, which
+        // End of a run: loop back to the start, or turn round; then the callback, which
         // may start a new tween in place of this one.
         m_elapsed = 0f;
         switch (m_loop)
         {
             case Loop.Loop: Apply(0f); break;
             case Loop.PingPong: m_reverse = !m_reverse; break;
-            default: m_running = false; break;
         }
         if (!string.IsNullOrEmpty(m_onComplete)) gameObject.SendMessage(m_onComplete);
     }
@@ -116,7 +106,7 @@ public class iTween : MonoBehaviour
         {
             case Kind.Scale: transform.localScale = value; break;
             case Kind.Rotate:
-                if (m_local) transform.localEulerAngles = value; else transform.eulerAngles = value;
+                transform.localEulerAngles = value;
                 break;
             default: transform.position = value; break;
         }
@@ -127,7 +117,7 @@ public class iTween : MonoBehaviour
         switch (m_kind)
         {
             case Kind.Scale: return transform.localScale;
-            case Kind.Rotate: return m_local ? transform.localEulerAngles : transform.eulerAngles;
+            case Kind.Rotate: return transform.localEulerAngles;
             default: return transform.position;
         }
     }
