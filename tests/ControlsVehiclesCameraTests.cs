@@ -174,7 +174,7 @@ public class ControlsVehiclesCameraTests : World
     }
 
     [Fact]
-    public void Job4_HealingGoesOnAfterACarRide()
+    public void HealingGoesOnAfterACarRide()
     {
         var ride = Car(); var hm = player.GetComponent<HealthManager>();
         Set(hm, "m_autoHealingValue", 5f);
