@@ -63,6 +63,8 @@ public class CostumeWindow : MonoBehaviour
       string suffix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
       dropdown.options.Add(new Dropdown.OptionData() { text = suffix + " " + (MyCommon.IsJapanese() ? pair.Value.costumeNameJpn : pair.Value.costumeNameEng) });
 
+      // Only the last entry's listener stays, so a pick equips once however often the list is rebuilt.
+      dropdown.onValueChanged.RemoveAllListeners();
       dropdown.onValueChanged.AddListener(delegate
       {
         // dropdown.value is the option index, cast directly to the enum.
@@ -80,6 +82,7 @@ public class CostumeWindow : MonoBehaviour
       string suffix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
       dropdown.options.Add(new Dropdown.OptionData() { text = suffix + " " + (MyCommon.IsJapanese() ? pair.Value.hairStyleNameJpn : pair.Value.hairStyleNameEng) });
 
+      dropdown.onValueChanged.RemoveAllListeners();
       dropdown.onValueChanged.AddListener(delegate
       {
         // As with costumes, the option index is the enum value.

@@ -108,7 +108,7 @@ public class FallGround : MonoBehaviour
 			resource = sandEffect;
 		}
 
-		GameObject instance = Instantiate (resource, fallPos, new Quaternion ()) as GameObject;
+		GameObject instance = Instantiate (resource, fallPos, Quaternion.identity) as GameObject;
 		// Each spawned effect owns its own timer, so overlapping effects are each destroyed 3
 		// seconds after they appear.
 		StartCoroutine (DestroyEffect_WithTimer (3.0f, instance));

@@ -30,8 +30,12 @@ public class GameSettings : MonoBehaviour
 	{
 		m_loadingPanel.SetActive (false);
 		string gameId = null;
-		// The Android ID is always used, whatever the platform, and iosGameId is never read.
+		// iOS builds use the iOS ID, every other build the Android ID.
+#if UNITY_IOS
+		gameId = iosGameId;
+#else
 		gameId = androidGameId;
+#endif
 
 		Advertisement.Initialize (gameId, enableTestMode);
 	}

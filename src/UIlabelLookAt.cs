@@ -18,12 +18,11 @@ public class UIlabelLookAt : MonoBehaviour
     {
         if (ajust == true)
         {
-            // When ajust is set, the raw z component is forced to 180; Camera.main is not checked
-            // for null on this path.
-            transform.rotation = new Quaternion(Camera.main.transform.rotation.x,
-                                                Camera.main.transform.rotation.y,
-                                                180,
-                                                Camera.main.transform.rotation.w);
+            // When ajust is set, the camera's z angle is replaced by 180; Camera.main is not
+            // checked for null on this path.
+            transform.rotation = Quaternion.Euler(Camera.main.transform.eulerAngles.x,
+                                                  Camera.main.transform.eulerAngles.y,
+                                                  180);
         }
         else
         {

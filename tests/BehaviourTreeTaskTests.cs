@@ -127,6 +127,8 @@ public class BehaviourTreeTaskTests : World
         Tree(AI(alice), tasks);
         Host.Frame();
         Statuses(new[] { S, S, S, S, S, S, S, S, S, S, S, S, S, S, F, F, F }, tasks);
+        ((IsNotMate)tasks[11]).targetObject.Value = alice; Host.Frame(); // a target changed at runtime counts
+        Assert.Equal(F, tasks[11].Status);
         Assert.Equal(new object[] { dest, waypoints, "Path1", "Arrive", "Punch", 1.5f, Ctrl(carl) },
             new object[] { getDest.returnDestination.Value, patrol.returnPatrolWaypoints.Value, path.returnPathName.Value,
                 arrival.returnAnimatorTrigger.Value, attack.returnAnimatorTrigger.Value, interval.returnAttackInterval.Value, other.returnGameObject.Value });

@@ -103,10 +103,12 @@ public class ControlsVehiclesCameraTests : World
         True(a.IsTriggerSet("SwingSwordAttackH") && sword.trailRenderer.enabled && a.GetInteger("ActionIndex") == 1);
         Run(1.5f);
         False(sword.trailRenderer.enabled);
-        Tap("fireBtnV"); Run(1.5f);
+        Tap("fireBtnV");
         True(a.IsTriggerSet("SwingSwordAttackV"));
         Press("dropPropBtn"); Frame(); Frame();
         Null(hand.currentProp); True(!a.GetBool("IsEquip1H") && fist.activeSelf);
+        Run(1.5f); False(sword.trailRenderer.enabled); // dropped mid-swing, its trail still goes out
+        Tap("fireBtnH"); True(a.IsTriggerSet("SwingAttackH")); // a swing with no prop
     }
 
     [Fact]
@@ -263,6 +265,8 @@ public class ControlsVehiclesCameraTests : World
         Near(new Vector3(20, 135, 0), ct.eulerAngles, 0.1f);
         target.position = new Vector3(3, 1, 7); Frame();
         True(label.rotation == ct.rotation);
+        label.GetComponent<UIlabelLookAt>().ajust = true; Frame();
+        Near(new Vector3(ct.eulerAngles.x, ct.eulerAngles.y, 180), label.eulerAngles, 0.1f);
         Near(new Vector3(3, 50, 7), mini.position); Near(new Vector3(80, 135, 0), mini.eulerAngles, 0.1f);
         Contains("[Graphics] draw Map at (x:30.00, y:25.00, width:180.00, height:140.00)", Logs); // 3%, 5%, 18%, 28% of the screen
     }

@@ -165,11 +165,12 @@ public class HealthAndCombatTests : World
 
         Host.CollisionEnter(bat, arm);
         Assert.Equal(40f, hm.GetCurrentHealth());
-        Assert.Equal(88f, limbs.health);
+        Assert.Equal(94f, limbs.health);
         Assert.True(Logged("[Audio] one shot Thud on HitSoundManager"));
         Assert.True(Logged("[Audio] clip Low at"));
 
         arm.attachedRigidbody.velocity = new Vector3(0, 5, 0);
+        Host.Run(0.3f);
         Host.CollisionEnter(bat, arm);
         Assert.True(Logged("[Audio] clip High at"));
     }

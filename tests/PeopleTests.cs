@@ -254,6 +254,8 @@ public class PeopleTests : World
         ken.pi.SetFollowing(body);
         Host.TriggerEnter(player, ken.col);
         Assert.False(btn.activeSelf);
+        Talk(); // the follower is not talked to, nor is the mute one touched before
+        Assert.False(ken.pi.isTalking || mute.pi.isTalking || panel.activeSelf);
         ken.pi.ReleaseFollowing();
         Host.TriggerEnter(player, ken.col); Talk();
         Host.TriggerExit(player, dm.col);

@@ -156,6 +156,8 @@ public class ProgressAndMenusTests : World
         Assert.True(Shown(cm, "SwimSuits"));
         Assert.False(Shown(cm, "Shirt"));
         Assert.Equal(4, cm.GetCurrentEquipCostume());
+        window.gameObject.SetActive(false); window.gameObject.SetActive(true); // reopened: a pick still equips once
+        Assert.All(new[] { window.dropDownCostume, window.dropDownHairstyle }, d => Assert.Single((System.Collections.IList)Host.Get(d.onValueChanged, "m_listeners")));
     }
 
     [Fact]

@@ -340,9 +340,8 @@ namespace MyAsset
 		void PlayVoiceDamage ()
 		{
 			int rand = UnityEngine.Random.Range (0, 10);
-			// Returns early only when there is no clip and rand is 4 to 9; in every other case it
-			// plays, even with a null clip.
-			if (voiceDamage == null && 4 <= rand) {
+			// Returns early when there is no clip or rand is 4 to 9, so a clip plays on 4 hits in 10.
+			if (voiceDamage == null || 4 <= rand) {
 				return;
 			}
 			var audio = GetComponent<AudioSource> ();

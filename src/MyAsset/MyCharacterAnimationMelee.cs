@@ -169,15 +169,16 @@ namespace MyAsset
         // 一定時間軌道を表示
         private void ShowTrailRenderer()
         {
-            if (m_propMgr.GetHavingProp().trailRenderer != null)
+            var prop = m_propMgr.GetHavingProp();
+            if (prop != null && prop.trailRenderer != null)
             {
-                m_propMgr.GetHavingProp().trailRenderer.enabled = true;
+                prop.trailRenderer.enabled = true;
                 // Each swing starts its own 1.4 s timer and none is cancelled; when it fires it
-                // looks up the prop held at that moment.
+                // turns off the trail of the prop that was swung, even if it was dropped meanwhile.
                 UniRx.Observable.Timer(System.TimeSpan.FromSeconds(1.4f))
                     .Subscribe(_ =>
                     {
-                        m_propMgr.GetHavingProp().trailRenderer.enabled = false;
+                        prop.trailRenderer.enabled = false;
                     });
             }
         }

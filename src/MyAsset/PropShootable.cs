@@ -76,7 +76,7 @@ namespace MyAsset
         {
             // Only bodies with a Rigidbody take damage, since damage is derived from that body's
             // velocity.
-            if (col.rigidbody == null)
+            if (col.rigidbody == null || !m_readyApplyDamage)
             {
                 return;
             }
@@ -104,9 +104,9 @@ namespace MyAsset
             var disObj = col.gameObject.GetComponent<GenericDismembering>();
             if (disObj)
             {
-                // The multiplier is applied a second time here, so with multiplier 2 and speed 5
-                // the dismember damage is 20.
-                disObj.Damage((damage * this.damageMultiplier), base.transform.forward * damage * 1f, true);
+                // damage already holds the multiplier, so with multiplier 2 and speed 5 the
+                // dismember damage is 10.
+                disObj.Damage(damage, base.transform.forward * damage * 1f, true);
             }
 
             // 叩いた音を鳴らす
@@ -117,8 +117,7 @@ namespace MyAsset
 
             // 次のダメージの攻撃可能にする
             m_readyApplyDamage = false;
-            // m_readyApplyDamage is reset after 0.2 s; damage above is sent whether or not it is
-            // set.
+            // m_readyApplyDamage is reset after 0.2 s; until then collisions deal no damage.
             Invoke("CoolDownForReadyAttack", m_intervalForReady);
         }
 
@@ -151,7 +150,7 @@ namespace MyAsset
                     PlayHitEffectHigh(col.gameObject.transform.position);
                     return;
                 }
-                else if (m_intervalForReady <= vel)
+                else if (this.velocityLowHit <= vel)
                 {
                     // ちょうど良い打撃
                     PlayHitEffectLow(col.gameObject.transform.position);
@@ -188,7 +187,7 @@ namespace MyAsset
                     PlaySoundHighHit();
                     return;
                 }
-                else if (m_intervalForReady <= vel)
+                else if (this.velocityLowHit <= vel)
                 {
                     // ちょうど良い打撃
                     PlaySoundLowHit();

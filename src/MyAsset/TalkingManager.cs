@@ -24,6 +24,7 @@ namespace MyAsset
 
         const float DISPLAYTIME = 3f;
         private float m_currentDispTime;
+        private System.IDisposable m_hideTimer;
 
         // Use this for initialization
         void Start()
@@ -293,9 +294,12 @@ namespace MyAsset
             textTalkingContent.text = content;
             // Reset to zero, but the hide timing comes from the 2.5 second timer below.
             m_currentDispTime = 0f;
-            // Each call starts its own timer, so an older timer can hide a newer message before
-            // its 2.5 seconds are up.
-            UniRx.Observable.Timer(System.TimeSpan.FromSeconds(2.5)).Subscribe(_ =>
+            // A newer line cancels the older line's timer, so each line shows its full 2.5 seconds.
+            if (m_hideTimer != null)
+            {
+                m_hideTimer.Dispose();
+            }
+            m_hideTimer = UniRx.Observable.Timer(System.TimeSpan.FromSeconds(2.5)).Subscribe(_ =>
             {
                 HideTalkingPanel();
             });

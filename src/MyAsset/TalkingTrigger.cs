@@ -20,6 +20,7 @@ namespace MyAsset
 
         private GameObject m_rootSelf;
         PersonIndividualManager m_talkingCharacterPiMgr;
+        private System.IDisposable m_hideTimer;
 
         // Use this for initialization
         void Start()
@@ -150,8 +151,8 @@ namespace MyAsset
                 // find their character.
                 if (m_talkingCharacterPiMgr.isFollowing)
                 {
-                    // フォロー中なら無視
-                    m_talkingCharacterPiMgr = rootObj.GetComponent<PersonIndividualManager>();
+                    // フォロー中なら無視 (the current talk target's manager is put back)
+                    m_talkingCharacterPiMgr = talkingTarget != null ? talkingTarget.GetComponent<PersonIndividualManager>() : null;
                     return;
                 }
                 this.talkingTarget = rootObj;
@@ -224,8 +225,12 @@ namespace MyAsset
         {
             textTalkerName.text = "[ "+name + " ]";
             textTalkingContent.text = content;
-            // Clears the name and text after 2 seconds; every call starts another timer.
-            UniRx.Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ =>
+            // Clears the name and text after 2 seconds; a newer message cancels the older timer.
+            if (m_hideTimer != null)
+            {
+                m_hideTimer.Dispose();
+            }
+            m_hideTimer = UniRx.Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ =>
             {
                 HideTalkingPanel();
             });

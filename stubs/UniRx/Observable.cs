@@ -6,7 +6,7 @@ namespace UniRx
 {
     public static class Observable
     {
-        /// <summary>Fires once (0, then completes) dueTime after each subscription, in game time.</summary>
+        /// <summary>Fires once (0, then completes) dueTime after each subscription, in game time, unless it is disposed first.</summary>
         public static IObservable<long> Timer(TimeSpan dueTime)
         {
             return new TimerObservable(dueTime);
@@ -26,6 +26,7 @@ namespace UniRx
                 var subscription = new Subscription();
                 Host.After((float)m_dueTime.TotalSeconds, false, () =>
                 {
+                    if (subscription.disposed) return;
                     observer.OnNext(0L);
                     observer.OnCompleted();
                 });
@@ -35,7 +36,8 @@ namespace UniRx
 
         private class Subscription : IDisposable
         {
-            public void Dispose() { }
+            public bool disposed;
+            public void Dispose() { disposed = true; }
         }
     }
 

@@ -10,6 +10,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_listeners.Add(call);
+        public void RemoveAllListeners() => m_listeners.Clear();
         /// <summary>Calls the listeners there were when it began; one added meanwhile waits for the next call.</summary>
         public void Invoke(T0 arg0) { foreach (var l in m_listeners.ToArray()) l(arg0); }
     }

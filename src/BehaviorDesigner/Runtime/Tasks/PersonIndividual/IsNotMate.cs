@@ -19,8 +19,7 @@ namespace BehaviorDesigner.Runtime.Tasks.PersonIndividual
         private PersonIndividualManager m_targetPiMgr;
 
         /// <summary>
-        /// Both managers are resolved once at awake, so the target must already be assigned before
-        /// the tree starts.
+        /// The own manager is resolved once at awake; the target's is read at each update.
         /// </summary>
         public override void OnAwake()
         {
@@ -31,11 +30,6 @@ namespace BehaviorDesigner.Runtime.Tasks.PersonIndividual
                 myObject = GetDefaultGameObject(myObject.Value).transform.root.gameObject;
             }
             m_piMgr = myObject.Value.GetComponent<PersonIndividualManager>();
-            // The target's manager is read only when a target object is present at awake time.
-            if (targetObject.Value != null)
-            {
-                m_targetPiMgr = targetObject.Value.GetComponent<PersonIndividualManager>();
-            }
         }
 
         /// <summary>
@@ -44,6 +38,8 @@ namespace BehaviorDesigner.Runtime.Tasks.PersonIndividual
         /// <returns>行動ツリーへのタスクの状態変化通知。</returns>
         public override TaskStatus OnUpdate()
         {
+            // The target is read on each update, so one set or changed by another task counts.
+            m_targetPiMgr = targetObject.Value.GetComponent<PersonIndividualManager>();
             // Any difference in mateGroup means not a mate; equal groups give Failure.
             return m_piMgr.mateGroup != m_targetPiMgr.mateGroup ? TaskStatus.Success : TaskStatus.Failure;
         }
