@@ -68,7 +68,7 @@ public class CostumeWindow : MonoBehaviour
       dropdown.onValueChanged.AddListener(delegate
       {
         // dropdown.value is the option index, cast directly to the enum.
-        GetCostumeManager().EquipCostume((CostumeManager.costumeIdentify)System.Enum.ToObject(typeof(CostumeManager.costumeIdentify), dropdown.value));
+        GetCostumeManager().EquipCostume((CostumeManager.costumeIdentify)dropdown.value);
       });
     }
   }
@@ -86,7 +86,7 @@ public class CostumeWindow : MonoBehaviour
       dropdown.onValueChanged.AddListener(delegate
       {
         // As with costumes, the option index is the enum value.
-        GetCostumeManager().EquipHairStyle((CostumeManager.hairStyleIdentify)System.Enum.ToObject(typeof(CostumeManager.hairStyleIdentify), dropdown.value));
+        GetCostumeManager().EquipHairStyle((CostumeManager.hairStyleIdentify)dropdown.value);
       });
     }
   }

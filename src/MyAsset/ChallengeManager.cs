@@ -80,7 +80,7 @@ namespace MyAsset
         {
             // A missing key reads as 0, which is NotClear.
             int status = PlayerPrefs.GetInt(CHALLENGE_STATUS + id);
-            return (Challenge.Status)System.Enum.ToObject(typeof(Challenge.Status), status);
+            return (Challenge.Status)status;
         }
 
         private void InitChallnge()

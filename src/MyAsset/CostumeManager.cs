@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -169,7 +168,7 @@ namespace MyAsset
       // Load Costume
       if (PlayerPrefs.HasKey(KEY_EQUIP_COSTUME))
       {
-        EquipCostume((costumeIdentify)Enum.ToObject(typeof(costumeIdentify), GetCurrentEquipCostume()));
+        EquipCostume((costumeIdentify)GetCurrentEquipCostume());
       }
       else
       {
@@ -177,7 +176,7 @@ namespace MyAsset
       }
 
       if (PlayerPrefs.HasKey(KEY_EQUIP_HAIRSTYLE)) {
-        EquipHairStyle((hairStyleIdentify)Enum.ToObject(typeof(hairStyleIdentify), GetCurrentEquipHairStyle()));
+        EquipHairStyle((hairStyleIdentify)GetCurrentEquipHairStyle());
       }
       else
       {
