@@ -41,8 +41,7 @@ public class CostumeWindow : MonoBehaviour
   /// </summary>
   public void RefreshDropdown()
   {
-    var manager = GetCostumeManager();
-    manager.RefreshDic();
+    GetCostumeManager().RefreshDic();
     SetCostumeList(dropDownCostume);
     SetHairStyleList(dropDownHairstyle);
   }
@@ -58,10 +57,10 @@ public class CostumeWindow : MonoBehaviour
     foreach (var pair in GetCostumeManager().GetCostumeDic())
     {
       bool isOwn = GetCostumeManager().IsCostumeOwn(pair.Value.costumeId);
-      // Despite its name, this text goes before the item name, e.g. "[Watch AD to Unlock] Bikini".
+      // This text goes before the item name, e.g. "[Watch AD to Unlock] Bikini".
       // Owned items get an empty string plus a leading space.
-      string suffix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
-      dropdown.options.Add(new Dropdown.OptionData() { text = suffix + " " + (MyCommon.IsJapanese() ? pair.Value.costumeNameJpn : pair.Value.costumeNameEng) });
+      string prefix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
+      dropdown.options.Add(new Dropdown.OptionData() { text = prefix + " " + (MyCommon.IsJapanese() ? pair.Value.costumeNameJpn : pair.Value.costumeNameEng) });
 
       // Only the last entry's listener stays, so a pick equips once however often the list is rebuilt.
       dropdown.onValueChanged.RemoveAllListeners();
@@ -79,8 +78,8 @@ public class CostumeWindow : MonoBehaviour
     foreach (var pair in GetCostumeManager().GetHairStyleDic())
     {
       bool isOwn = GetCostumeManager().IsHairStyleOwn(pair.Value.hairStyleId);
-      string suffix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
-      dropdown.options.Add(new Dropdown.OptionData() { text = suffix + " " + (MyCommon.IsJapanese() ? pair.Value.hairStyleNameJpn : pair.Value.hairStyleNameEng) });
+      string prefix = isOwn ? string.Empty : MyCommon.IsJapanese() ? "[広告を見て解除]" : "[Watch AD to Unlock]";
+      dropdown.options.Add(new Dropdown.OptionData() { text = prefix + " " + (MyCommon.IsJapanese() ? pair.Value.hairStyleNameJpn : pair.Value.hairStyleNameEng) });
 
       dropdown.onValueChanged.RemoveAllListeners();
       dropdown.onValueChanged.AddListener(delegate

@@ -119,8 +119,7 @@ namespace MyAsset
     /// </summary>
     private bool IsOwn(string key, int id)
     {
-      List<int> ownItems;
-      ownItems = PlayerPrefsUtility.LoadList<int>(key);
+      List<int> ownItems = PlayerPrefsUtility.LoadList<int>(key);
       return ownItems.Contains(id);
     }
 
@@ -140,8 +139,7 @@ namespace MyAsset
     /// </summary>
     public void SaveOwn(string key, int id)
     {
-      List<int> ownItems;
-      ownItems = PlayerPrefsUtility.LoadList<int>(key);
+      List<int> ownItems = PlayerPrefsUtility.LoadList<int>(key);
       ownItems.Remove(id);
       ownItems.Add(id);
 
