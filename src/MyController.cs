@@ -22,12 +22,9 @@ public class MyController : UserControlThirdPerson
         state.actionIndex = Input.GetKey(hitKey) ? 1 : 0;
 
         // Horizontal movement
-        float hAxis = 0;
-        float vAxis = 0;
         Vector2 joystickVec = TouchControlsKit.TCKInput.GetAxis("Joystick");
-
-        hAxis = joystickVec.x;
-        vAxis = joystickVec.y;
+        float hAxis = joystickVec.x;
+        float vAxis = joystickVec.y;
         // デッドゾーン考慮
         if (0f < hAxis && hAxis < 0.2f) hAxis = 0;
         if (0f < vAxis && vAxis < 0.2f) vAxis = 0;
@@ -73,12 +70,7 @@ public class MyController : UserControlThirdPerson
 
     private void FixedUpdate()
     {
-        float hAxis = 0;
-        float vAxis = 0;
-        Vector2 joystickVec = TouchControlsKit.TCKInput.GetAxis("Joystick");
-
-        hAxis = joystickVec.x;
-        vAxis = joystickVec.y;
+        float vAxis = TouchControlsKit.TCKInput.GetAxis("Joystick").y;
         // Uses the raw axis without the dead zone: full stick adds an impulse of 6 each physics
         // step.
         GetRigidbody().AddForce(transform.forward * vAxis * 6f, ForceMode.Impulse);

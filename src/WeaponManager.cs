@@ -99,8 +99,6 @@ public class WeaponManager : MonoBehaviour
 
     IEnumerator DoOneHandAttack1()
     {
-        int plusPower = 10;
-
         // The flag blocks a new attack for 0.25 seconds.
         m_NowAttacking = true;
         m_anim.SetTrigger("Attack1");

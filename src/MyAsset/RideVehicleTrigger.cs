@@ -177,8 +177,7 @@ namespace MyAsset
             // The player is hidden and parented to the vehicle's parent so it travels with the car
             // until GetOut.
             MyCommon.HidePlayerObject();
-            Transform tmp = this.transform.parent;
-            MyCommon.GetPlayerObject().transform.parent = tmp;
+            MyCommon.GetPlayerObject().transform.parent = this.transform.parent;
             this.textInfo.text = string.Empty;
             this.wheelDrive.enabled = true;
             this.nowRiding = true;

@@ -117,10 +117,7 @@ namespace MyAsset
             canSpawn = true;
             for (int n = 0; n < listSpawns.Count; n++)
             {
-                GameObject obj = listSpawns[n];
-                obj.SetActive(true);
-                // Writing back is not needed because GameObject is a reference type.
-                listSpawns[n] = obj;
+                listSpawns[n].SetActive(true);
             }
         }
 
@@ -129,9 +126,7 @@ namespace MyAsset
             canSpawn = false;
             for (int n = 0; n < listSpawns.Count; n++)
             {
-                GameObject obj = listSpawns[n];
-                obj.SetActive(false);
-                listSpawns[n] = obj;
+                listSpawns[n].SetActive(false);
             }
         }
 

@@ -144,7 +144,6 @@ namespace MyAsset
             // to.
             if (colTransform.tag.Contains("PlayerAI") || colTransform.tag.Equals("DmAI"))
             {
-                var encounterObj = colTransform.gameObject;
                 var rootObj = colTransform.root.gameObject;
                 m_talkingCharacterPiMgr = rootObj.GetComponent<PersonIndividualManager>();
                 // The component is read from the root of the collider, so colliders on limbs still
