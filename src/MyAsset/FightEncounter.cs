@@ -33,7 +33,7 @@ namespace MyAsset
 		{
 			// The root is cached once, so the self-check in SetFightingTarget assumes this object
 			// is never re-parented under another root.
-			m_selfRoot = base.gameObject.transform.root.gameObject; 
+			m_selfRoot = gameObject.transform.root.gameObject;
 		}
 
 		// Update is called once per frame

@@ -106,7 +106,7 @@ namespace MyAsset
             {
                 // damage already holds the multiplier, so with multiplier 2 and speed 5 the
                 // dismember damage is 10.
-                disObj.Damage(damage, base.transform.forward * damage * 1f, true);
+                disObj.Damage(damage, transform.forward * damage, true);
             }
 
             // 叩いた音を鳴らす

@@ -13,7 +13,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
 
     [TaskCategory("Original Person")]
     [TaskDescription("[オリジナル] 「自分をフォロー中」かを確認します。")]
-    public class IsFollower : global::BehaviorDesigner.Runtime.Tasks.Conditional
+    public class IsFollower : Conditional
     {
         #region Field
 		
@@ -44,7 +44,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Person
 
     [TaskCategory("Original Person")]
     [TaskDescription("[オリジナル] 「話し中」かを確認します。")]
-    public class IsTalking : global::BehaviorDesigner.Runtime.Tasks.Conditional
+    public class IsTalking : Conditional
     {
         #region Field
 		
