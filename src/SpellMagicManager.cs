@@ -70,8 +70,8 @@ public class SpellMagicManager : MonoBehaviour {
         obj2.transform.parent = leftHand.transform;
 
         // Both charge effects go back to the pool after 1.5 seconds.
-        this.StartCoroutine(DestroyObject(obj1, 3f/2));
-        this.StartCoroutine(DestroyObject(obj2, 3f / 2));
+        this.StartCoroutine(DestroyObject(obj1, 1.5f));
+        this.StartCoroutine(DestroyObject(obj2, 1.5f));
     }
 
     public void SpellShooting()
@@ -111,8 +111,8 @@ public class SpellMagicManager : MonoBehaviour {
     {
         // Built from raw components rather than Euler angles, so this is not a 45 degree turn;
         // Unity normalizes the quaternion when it is used.
-        Quaternion rote = new Quaternion(0f, 45f, -45f, 1f);
-        var obj = Opsive.ThirdPersonController.ObjectPool.Instantiate(m_effectStep1, m_SpawnPosition, rote);
+        Quaternion rotation = new Quaternion(0f, 45f, -45f, 1f);
+        var obj = Opsive.ThirdPersonController.ObjectPool.Instantiate(m_effectStep1, m_SpawnPosition, rotation);
         obj.transform.position = footStep.transform.position;
         obj.transform.parent = footStep.transform;
         m_audio.PlayOneShot(m_soundStep1);
